@@ -50,13 +50,19 @@ namespace _winmob__ToxicBubbles
                         names[i] = sr.ReadLine();
                         if (names[i] == null) break;
                         string text = sr.ReadLine();
-                        // Int16.Parse throws FormatException or OverflowException on bad or large
-                        // text, which the IOException handlers do not catch.
-                        if (text != null) scores[i] = Int16.Parse(text);
+                        if (text != null) scores[i] = Int32.Parse(text);
                         else break;
                         readSize++;
                     }
                     catch (System.IO.IOException)
+                    {
+                        break;
+                    }
+                    catch (FormatException)
+                    {
+                        break;
+                    }
+                    catch (OverflowException)
                     {
                         break;
                     }

@@ -92,5 +92,18 @@ namespace _winmob__ToxicBubbles
             Assert.Equal(2, read.GetScoreAt(4));
             File.Delete(file);
         }
+
+        [Fact]
+        public void ReadKeepsAScoreAboveSixteenBitsAndStopsAtABadOne()
+        {
+            string file = Missing();
+            File.WriteAllText(file, "Ann\n40000\nBob\nabc\nCid\n3\n");
+            Highscore read = new Highscore();
+            read.SetFileName(file);
+            Assert.Equal(0, read.Read());
+            Assert.Equal(1, read.GetReadSize());
+            Assert.Equal(40000, read.GetScoreAt(0));
+            File.Delete(file);
+        }
     }
 }
