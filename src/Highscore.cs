@@ -54,7 +54,7 @@ namespace _winmob__ToxicBubbles
                         else break;
                         readSize++;
                     }
-                    catch (System.IO.IOException)
+                    catch (IOException)
                     {
                         break;
                     }
@@ -68,7 +68,7 @@ namespace _winmob__ToxicBubbles
                     }
                 }
             }
-            catch (System.IO.IOException)
+            catch (IOException)
             {
                 return -1;
             }
@@ -96,13 +96,13 @@ namespace _winmob__ToxicBubbles
                         if (scores[i] > 0) sw.WriteLine(scores[i]);
                         else break;
                     }
-                    catch (System.IO.IOException)
+                    catch (IOException)
                     {
                         break;
                     }
                 }
             }
-            catch (System.IO.IOException)
+            catch (IOException)
             {
                 return -1;
             }

@@ -12,7 +12,7 @@ namespace _winmob__ToxicBubbles
         static void Main()
         {
             // Runs the main form's message loop until it closes.
-            System.Windows.Forms.Application.Run(new MainForm());
+            Application.Run(new MainForm());
         }
     }
 }
