@@ -27,7 +27,6 @@ namespace _winmob__ToxicBubbles
         protected override void OnPaintBackground(PaintEventArgs e)
         {
             base.OnPaintBackground(e);
-            return;
         }
     }
 }
